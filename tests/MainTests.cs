@@ -28,6 +28,8 @@ namespace SolvaNia.Tests
             Console.SetIn(new StringReader(input));
             Console.SetOut(output);
             Program.Main(new[] { Path.Combine(build, "SolvaNia.dll") });
+            Environment.CurrentDirectory = build;
+            Directory.Delete(game, true);
             return output.ToString().Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
         }
 
