@@ -17,7 +17,7 @@ namespace SolvaNia.Tests
             string game = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
             foreach (string file in Directory.GetFiles(Path.Combine(build, "scripts"), "*", SearchOption.AllDirectories))
             {
-                string copy = game + file.Substring(build.TrimEnd('/').Length);
+                string copy = game + file.Substring(build.TrimEnd(Path.DirectorySeparatorChar).Length);
                 Directory.CreateDirectory(Path.GetDirectoryName(copy));
                 File.Copy(file, copy);
             }
