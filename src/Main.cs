@@ -82,8 +82,9 @@ namespace SolvaNia
 
                     // Stopping here silences the tick that was started when this side was switched
                     // on.
-                    DSODown.Stop();
-                    DSODown.Dispose();
+                    DSODown?.Stop();
+                    DSODown?.Dispose();
+                    wavechanDown?.Dispose();
                 }
                 else
                 {
@@ -95,8 +96,9 @@ namespace SolvaNia
                         Function.Call(Hash.SET_VEHICLE_INDICATOR_LIGHTS, playerveh, 0, false);
                         IndicatorRightON = false;
 
-                        DSODown.Stop();
-                        DSODown.Dispose();
+                        DSODown?.Stop();
+                        DSODown?.Dispose();
+                        wavechanDown?.Dispose();
                     }
                     IndicatorLeftON = true;
                     Function.Call(Hash.SET_VEHICLE_INDICATOR_LIGHTS, playerveh, 1, true);
@@ -125,8 +127,9 @@ namespace SolvaNia
                     Function.Call(Hash.SET_VEHICLE_INDICATOR_LIGHTS, playerveh, 0, false);
                     IndicatorRightON = false;
 
-                    DSODown.Stop();
-                    DSODown.Dispose();
+                    DSODown?.Stop();
+                    DSODown?.Dispose();
+                    wavechanDown?.Dispose();
                 }
                 else
                 {
@@ -137,8 +140,9 @@ namespace SolvaNia
                         Function.Call(Hash.SET_VEHICLE_INDICATOR_LIGHTS, playerveh, 1, false);
                         IndicatorLeftON = false;
 
-                        DSODown.Stop();
-                        DSODown.Dispose();
+                        DSODown?.Stop();
+                        DSODown?.Dispose();
+                        wavechanDown?.Dispose();
                     }
                     IndicatorRightON = true;
                     Function.Call(Hash.SET_VEHICLE_INDICATOR_LIGHTS, playerveh, 0, true);
