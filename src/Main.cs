@@ -27,7 +27,7 @@ namespace SolvaNia
         private Keys LevyBlinkrButton;
         private Keys PravyBlinkrButton;
         private ScriptSettings config;
-        private WaveFileReader mp3readerDown;
+        private WaveFileReader wavereaderDown;
         private WaveChannel32 wavechanDown;
         private DirectSoundOut DSODown;
 
@@ -104,8 +104,8 @@ namespace SolvaNia
                     Function.Call(Hash.SET_VEHICLE_INDICATOR_LIGHTS, playerveh, 1, true);
                     // The sound file is opened again each time a signal turns on, so a missing
                     // file throws here after the lamp is already lit.
-                    mp3readerDown = new WaveFileReader("scripts\\Mileria's Indicating System\\indicators.wav");
-                    wavechanDown = new WaveChannel32(mp3readerDown);
+                    wavereaderDown = new WaveFileReader("scripts\\Mileria's Indicating System\\indicators.wav");
+                    wavechanDown = new WaveChannel32(wavereaderDown);
                     // 1 keeps the file's own level, so the default of 2 doubles it.
                     wavechanDown.Volume = volume;
                     DSODown = new DirectSoundOut();
@@ -146,8 +146,8 @@ namespace SolvaNia
                     }
                     IndicatorRightON = true;
                     Function.Call(Hash.SET_VEHICLE_INDICATOR_LIGHTS, playerveh, 0, true);
-                    mp3readerDown = new WaveFileReader("scripts\\Mileria's Indicating System\\indicators.wav");
-                    wavechanDown = new WaveChannel32(mp3readerDown);
+                    wavereaderDown = new WaveFileReader("scripts\\Mileria's Indicating System\\indicators.wav");
+                    wavechanDown = new WaveChannel32(wavereaderDown);
                     wavechanDown.Volume = volume;
                     DSODown = new DirectSoundOut();
                     DSODown.Init(wavechanDown);
